@@ -74,6 +74,9 @@ namespace S7.Net
             }
         }
 
+        /// <summary>
+        /// Only the IP is kept: the plain TCP connection of this stand-in needs no CPU, rack or slot
+        /// </summary>
         public Plc(CpuType cpu, string ip, Int16 rack, Int16 slot)
         {
             _ip = ip;
