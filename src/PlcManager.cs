@@ -86,7 +86,7 @@ namespace Com.VelraNix
 
             ConnectParamVm param = new ConnectParamVm()
             {
-                Cpu = getCupType(cpu),
+                Cpu = GetCpuType(cpu),
                 Ip = ip,
                 Rack = rack,
                 Slot = slot
@@ -97,7 +97,7 @@ namespace Com.VelraNix
             _clientMap.Add(index, client);
             return result;
         }
-        private CpuType getCupType(string cpuStr)
+        private CpuType GetCpuType(string cpuStr)
         {
             // Any unrecognised string, including "S71200", falls back to S71200.
             CpuType resultCpuType = CpuType.S71200;
