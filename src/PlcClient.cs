@@ -115,7 +115,7 @@ namespace Com.VelraNix
             // This does not clear _plc, so DoConnect can later reopen the same object.
             _plc.Close();
         }
-        private void DoPubishItem()
+        private void DoPublishItem()
         {
             while (true)
             {
