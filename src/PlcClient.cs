@@ -62,8 +62,7 @@ namespace Com.VelraNix
             };
             try
             {
-                // The constructor always sets _plc, so this branch only guards against a null that
-                // is not set by the shown code.
+                // _plc is null only when DoReConnect failed to build a new Plc.
                 if (_plc == null)
                 {
                     result.IsSuccess = false;

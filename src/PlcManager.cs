@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 namespace Com.VelraNix
 {
     /// <summary>
-    /// PlcCLient集合的管理类
+    /// PlcClient集合的管理类
     /// </summary>
     public class PlcManager
     {
