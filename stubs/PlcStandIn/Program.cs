@@ -13,12 +13,17 @@ namespace PlcStandIn
     /// </summary>
     public static class Program
     {
+        /// <summary>
+        /// The ISO-on-TCP port of an S7 PLC
+        /// </summary>
+        private const int Port = 102;
+
         public static void Main(string[] args)
         {
             IPAddress address = IPAddress.Parse(args.Length > 0 ? args[0] : "127.0.0.1");
-            TcpListener listener = new TcpListener(address, 102);
+            TcpListener listener = new TcpListener(address, Port);
             listener.Start();
-            Console.WriteLine($"PLC stand-in listening on {address}:102");
+            Console.WriteLine($"PLC stand-in listening on {address}:{Port}");
             while (true)
             {
                 Socket connection = listener.AcceptSocket();
